@@ -72,7 +72,7 @@ namespace obdeTor
 
         public static void SetConfig(string i2infoPath)
         {
-            Config = i2InfoApplicationConfig(i2infoPath == "T" ? test : production).Result;
+            Config = i2InfoApplicationConfig(AppProperties[i2infoPath == "T" ? "i2info.test" : "i2info.production"]).Result;
             if (Config == null) Environment.Exit(1);
         }
 

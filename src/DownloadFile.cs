@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 
@@ -11,7 +12,7 @@ namespace obdeTor
     {
         public static void StartDownloadClient(Form form, Utils.AppConfig version)
         {
-            ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) => { return true; };
+            ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None; };
             ServicePointManager.SecurityProtocol |= SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             WebClient client = new WebClient();
             ProgressBar pgb = (ProgressBar)form.Controls.Find("pgb", false).First();
@@ -22,6 +23,13 @@ namespace obdeTor
 
         private static void DownloadComplete(object obj, AsyncCompletedEventArgs args, Form form, string fileName, Utils.AppConfig version)
         {
+            if (args.Cancelled || args.Error != null)
+            {
+                MessageBox.Show("Cannot Download Client.");
+                form.Close();
+                return;
+            }
+
             FastZip unzipFile = new FastZip();
             string fileFilter = null;
             unzipFile.ExtractZip(AppDomain.CurrentDomain.BaseDirectory + @"/" + fileName, AppDomain.CurrentDomain.BaseDirectory + @"/application", fileFilter);
@@ -51,6 +59,13 @@ namespace obdeTor
 
         private static void DownloadUpdaterComplete(object obj, AsyncCompletedEventArgs args, Form form)
         {
+            if (args.Cancelled || args.Error != null)
+            {
+                MessageBox.Show("Cannot Download Updater.");
+                form.Close();
+                return;
+            }
+
             Utils.OpenApp((AppDomain.CurrentDomain.BaseDirectory + @"/Installer/" + Utils.Config.updatername).Split('/'), null, form);
             form.Close();
         }

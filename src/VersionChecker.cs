@@ -24,30 +24,32 @@ namespace obdeTor
         public static string GetAppVersion(string key)
         {
             string rName = string.IsNullOrWhiteSpace(Utils.Config.broker) ? Utils.Config.registryname : Utils.Config.broker;
-            RegistryKey key1 = Registry.CurrentUser.OpenSubKey("Software", true);
-            RegistryKey key2 = key1.OpenSubKey("Classes", true);
-            RegistryKey key3 = key2.OpenSubKey(rName, true);
-
-            if (key3 != null)
+            using (RegistryKey key1 = Registry.CurrentUser.OpenSubKey("Software", true))
+            using (RegistryKey key2 = key1.OpenSubKey("Classes", true))
+            using (RegistryKey key3 = key2.OpenSubKey(rName, true))
             {
-                return key3.GetValue(key).ToString();
-            }
-            else
-            {
-                return null;
+                if (key3 != null)
+                {
+                    return key3.GetValue(key)?.ToString();
+                }
+                else
+                {
+                    return null;
+                }
             }
         }
 
         public static void SetSetting(string version, string key)
         {
             string rName = string.IsNullOrWhiteSpace(Utils.Config.broker) ? Utils.Config.registryname : Utils.Config.broker;
-            RegistryKey key1 = Registry.CurrentUser.OpenSubKey("Software", true);
-            RegistryKey key2 = key1.OpenSubKey("Classes", true);
-            RegistryKey key3 = key2.OpenSubKey(rName, true);
-
-            if (key3 != null)
+            using (RegistryKey key1 = Registry.CurrentUser.OpenSubKey("Software", true))
+            using (RegistryKey key2 = key1.OpenSubKey("Classes", true))
+            using (RegistryKey key3 = key2.OpenSubKey(rName, true))
             {
-                key3.SetValue(key, version);
+                if (key3 != null)
+                {
+                    key3.SetValue(key, version);
+                }
             }
         }
     }

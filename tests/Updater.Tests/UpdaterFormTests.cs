@@ -1,6 +1,9 @@
 using System;
 using System.CodeDom.Compiler;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Security;
 using System.Threading;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
@@ -45,7 +48,8 @@ namespace obdeTor.Tests
         private void Run(string version, string updaterversion, string currentVersion)
         {
             server.Config("/i2info.ashx", version, updaterversion);
-            Registry.CurrentUser.CreateSubKey(Key).SetValue("CurrentVersion", currentVersion);
+            RegistryKey key = Registry.CurrentUser.CreateSubKey(Key);
+            if (currentVersion != null) key.SetValue("CurrentVersion", currentVersion);
             Application.Run(new UpdaterForm());
         }
 
@@ -64,19 +68,40 @@ namespace obdeTor.Tests
             Assert.Equal("hello world", StartedWith("application"));
         }
 
-        [Fact]
-        public void Install_UnzipsAndStartsTheClientAndRecordsTheServersVersion()
+        [Theory]
+        [InlineData("1.0.0")]
+        [InlineData(null)]
+        public void Install_UnzipsAndStartsTheClientAndRecordsTheServersVersion(string currentVersion)
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             WriteClient(Path.Combine(dir, "TestClient.exe"));
             new FastZip().CreateZip(dir + ".zip", dir, false, null);
             server.Files["/Client.zip"] = File.ReadAllBytes(dir + ".zip");
 
-            Run("1.0.1", "1.0.0", "1.0.0");
+            Run("1.0.1", "1.0.0", currentVersion);
 
             Assert.Equal("hello world", StartedWith("application"));
             Assert.False(File.Exists(Path.Combine(Base, "Client.zip")));
             Assert.Equal("1.0.1", Registry.CurrentUser.OpenSubKey(Key).GetValue("CurrentVersion"));
+            foreach (Delegate check in ServicePointManager.ServerCertificateValidationCallback.GetInvocationList())
+                Assert.False((bool)check.DynamicInvoke(null, null, null, SslPolicyErrors.RemoteCertificateChainErrors));
+        }
+
+        [Fact]
+        public void Install_WhenTheZipCannotBeDownloaded_SaysSoAndKeepsTheRecordedVersion()
+        {
+            Exception error = null;
+            ThreadExceptionEventHandler record = (x, y) => { error = y.Exception; Application.ExitThread(); };
+            Application.ThreadException += record;
+            System.Windows.Forms.Timer dismiss = new System.Windows.Forms.Timer { Interval = 200 };
+            dismiss.Tick += (x, y) => { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => !(f is UpdaterForm)).ToList()) box.Close(); };
+            dismiss.Start();
+            try { Run("1.0.1", "1.0.0", "1.0.0"); }
+            finally { dismiss.Dispose(); Application.ThreadException -= record; }
+
+            Assert.Null(error);
+            Assert.False(Directory.Exists(Path.Combine(Base, "application")));
+            Assert.Equal("1.0.0", Registry.CurrentUser.OpenSubKey(Key).GetValue("CurrentVersion"));
         }
 
         [Fact]

@@ -33,8 +33,8 @@ namespace obdeTor
             {
                 using (StreamReader reader = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"/app.properties"))
                 {
-                    string line = reader.ReadToEnd();
-                    string[] lines = line.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                    string content = reader.ReadToEnd();
+                    string[] lines = content.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (var item in lines)
                     {
                         string[] prop = item.Split(new string[] { "=" }, StringSplitOptions.None);
@@ -71,9 +71,9 @@ namespace obdeTor
             }
         }
 
-        public static void SetConfig(string i2infoPath)
+        public static void SetConfig(string i2info)
         {
-            Config = i2InfoApplicationConfig(AppProperties[i2infoPath == "T" ? "i2info.test" : "i2info.production"]).Result;
+            Config = i2InfoApplicationConfig(AppProperties[i2info == "T" ? "i2info.test" : "i2info.production"]).Result;
             if (Config == null) Environment.Exit(1);
         }
 
@@ -88,8 +88,8 @@ namespace obdeTor
                     HttpResponseMessage response = await client.GetAsync(i2infoPath + "?device=S").ConfigureAwait(false);
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        string version = await response.Content.ReadAsStringAsync();
-                        return i2InfoConvertXmlToObject(version);
+                        string xml = await response.Content.ReadAsStringAsync();
+                        return i2InfoConvertXmlToObject(xml);
                     }
                     MessageBox.Show("Cannot Connect to Config Server.");
                     return null;
@@ -134,14 +134,14 @@ namespace obdeTor
             {
                 get
                 {
-                    string[] rArgs = clientargs.Split(';');
-                    string match = rArgs.ToList().Find(x => x.Contains("brokerid"));
+                    string[] args = clientargs.Split(';');
+                    string match = args.ToList().Find(x => x.Contains("brokerid"));
                     if (!string.IsNullOrEmpty(match))
                     {
-                        string[] getBroker = match.Split('=');
-                        if (getBroker.Length == 2)
+                        string[] pair = match.Split('=');
+                        if (pair.Length == 2)
                         {
-                            EnumBroker brk = (EnumBroker)Enum.Parse(typeof(EnumBroker), getBroker[1]);
+                            EnumBroker brk = (EnumBroker)Enum.Parse(typeof(EnumBroker), pair[1]);
                             return clientname + brk.ToString();
                         }
                     }

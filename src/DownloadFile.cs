@@ -10,18 +10,18 @@ namespace obdeTor
 {
     public static class DownloadFile
     {
-        public static void StartDownloadClient(Form form, Utils.AppConfig version)
+        public static void StartDownloadClient(Form form, Utils.AppConfig config)
         {
             ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None; };
             ServicePointManager.SecurityProtocol |= SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             WebClient client = new WebClient();
             ProgressBar pgb = (ProgressBar)form.Controls.Find("pgb", false).First();
-            client.DownloadFileCompleted += (x, y) => DownloadComplete(x, y, form, Utils.Config.clientzipname, version);
+            client.DownloadFileCompleted += (x, y) => DownloadComplete(x, y, form, Utils.Config.clientzipname, config);
             client.DownloadProgressChanged += (x, y) => DownloadProgress(x, y, pgb);
             client.DownloadFileAsync(new Uri(Utils.Config.clienturl), AppDomain.CurrentDomain.BaseDirectory + @"/" + Utils.Config.clientzipname);
         }
 
-        private static void DownloadComplete(object obj, AsyncCompletedEventArgs args, Form form, string fileName, Utils.AppConfig version)
+        private static void DownloadComplete(object obj, AsyncCompletedEventArgs args, Form form, string fileName, Utils.AppConfig config)
         {
             if (args.Cancelled || args.Error != null)
             {
@@ -31,15 +31,14 @@ namespace obdeTor
             }
 
             FastZip unzipFile = new FastZip();
-            string fileFilter = null;
-            unzipFile.ExtractZip(AppDomain.CurrentDomain.BaseDirectory + @"/" + fileName, AppDomain.CurrentDomain.BaseDirectory + @"/application", fileFilter);
+            unzipFile.ExtractZip(AppDomain.CurrentDomain.BaseDirectory + @"/" + fileName, AppDomain.CurrentDomain.BaseDirectory + @"/application", null);
 
             Utils.OpenApp((AppDomain.CurrentDomain.BaseDirectory + @"/application/" + Utils.Config.clientexename).Split('/'), UpdaterForm.Arguments, form);
 
             var file = new System.IO.FileInfo(AppDomain.CurrentDomain.BaseDirectory + @"/" + fileName);
             if (file.Exists && file.Length > 0) file.Delete();
 
-            VersionChecker.SetSetting(version.version, "CurrentVersion");
+            VersionChecker.SetSetting(config.version, "CurrentVersion");
             form.Close();
         }
 

@@ -21,16 +21,16 @@ namespace obdeTor
             }
         }
 
-        public static string GetAppVersion(string key)
+        public static string GetAppVersion(string valueName)
         {
-            string rName = string.IsNullOrWhiteSpace(Utils.Config.broker) ? Utils.Config.registryname : Utils.Config.broker;
-            using (RegistryKey key1 = Registry.CurrentUser.OpenSubKey("Software", true))
-            using (RegistryKey key2 = key1.OpenSubKey("Classes", true))
-            using (RegistryKey key3 = key2.OpenSubKey(rName, true))
+            string registryName = string.IsNullOrWhiteSpace(Utils.Config.broker) ? Utils.Config.registryname : Utils.Config.broker;
+            using (RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software", true))
+            using (RegistryKey classesKey = softwareKey.OpenSubKey("Classes", true))
+            using (RegistryKey appKey = classesKey.OpenSubKey(registryName, true))
             {
-                if (key3 != null)
+                if (appKey != null)
                 {
-                    return key3.GetValue(key)?.ToString();
+                    return appKey.GetValue(valueName)?.ToString();
                 }
                 else
                 {
@@ -39,16 +39,16 @@ namespace obdeTor
             }
         }
 
-        public static void SetSetting(string version, string key)
+        public static void SetSetting(string version, string valueName)
         {
-            string rName = string.IsNullOrWhiteSpace(Utils.Config.broker) ? Utils.Config.registryname : Utils.Config.broker;
-            using (RegistryKey key1 = Registry.CurrentUser.OpenSubKey("Software", true))
-            using (RegistryKey key2 = key1.OpenSubKey("Classes", true))
-            using (RegistryKey key3 = key2.OpenSubKey(rName, true))
+            string registryName = string.IsNullOrWhiteSpace(Utils.Config.broker) ? Utils.Config.registryname : Utils.Config.broker;
+            using (RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software", true))
+            using (RegistryKey classesKey = softwareKey.OpenSubKey("Classes", true))
+            using (RegistryKey appKey = classesKey.OpenSubKey(registryName, true))
             {
-                if (key3 != null)
+                if (appKey != null)
                 {
-                    key3.SetValue(key, version);
+                    appKey.SetValue(valueName, version);
                 }
             }
         }
